@@ -30,7 +30,7 @@ app.MapPost("api/captcha/default/create", (Request r) =>
     });
 });
 app.MapPost("api/captcha/default/validate", (Answer a) => cache.TryGetValue(a.Id, out Answer? right)
-    && a.Ids?.Order().SequenceEqual(right!.Ids) == true && a.SecretName == right.SecretName && a.SecretValue == right.SecretValue);
+    && a.Ids.Order().SequenceEqual(right!.Ids) && a.SecretName == right.SecretName && a.SecretValue == right.SecretValue);
 app.Run();
 
 record Request(TimeSpan CacheDuration, int IconsMaxCount, int IconsMinCount, bool IsEnglish);
