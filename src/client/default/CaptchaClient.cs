@@ -16,9 +16,9 @@ namespace SELBEVAN.Captcha.Client.Default
 
         public async Task<CaptchaQuiz> GetCaptchaAsync(int iconsMinCount, int iconsMaxCount, TimeSpan cacheDuration, bool isEnglish)
         {
-            var client = new HttpClient() { BaseAddress = new Uri(this._baseAddr) };
+            using var client = new HttpClient() { BaseAddress = new Uri(this._baseAddr) };
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-            var resp = await client.PostAsync(this._apiCreateAddr, new StringContent(JsonConvert.SerializeObject(new CaptchaRequest
+            using var resp = await client.PostAsync(this._apiCreateAddr, new StringContent(JsonConvert.SerializeObject(new CaptchaRequest
             {
                 CacheDuration = cacheDuration,
                 IconsMaxCount = iconsMaxCount,
@@ -39,7 +39,7 @@ namespace SELBEVAN.Captcha.Client.Default
             using(var client = new HttpClient() { BaseAddress = new Uri(this._baseAddr) })
             {
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                var resp = await client.PostAsync(this._apiValidateAddr, new StringContent(JsonConvert.SerializeObject(answer), Encoding.UTF8, "application/json"));
+                using var resp = await client.PostAsync(this._apiValidateAddr, new StringContent(JsonConvert.SerializeObject(answer), Encoding.UTF8, "application/json"));
                 if(resp.IsSuccessStatusCode)
                 {
                     var txt = await resp.Content.ReadAsStringAsync();
